@@ -11,8 +11,7 @@ public class SlajderZaEfekte : MonoBehaviour
 	}
 
 	public void KliknutoSledeceDugme (int plusminus) {
-		kontrolaEfekata efekti = skripta_kontrola_efekata.GetComponent<kontrolaEfekata> ();
-		efekti.OdaberiEfekatPoIndeksu (efekti.Get_Index_Efekta () + 1 + plusminus);
+		Kliknuto_dugme (skripta_kontrola_efekata.GetComponent<kontrolaEfekata> ().Get_Index_Efekta () + 1 + plusminus);
 	}
 
 	public void Plus_Minus_Postavljanje_Efekta (int n) {

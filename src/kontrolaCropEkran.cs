@@ -319,6 +319,7 @@ public class kontrolaCropEkran : MonoBehaviour
         string fileName = PlayerPrefs.GetString("putanja_do_slike_iz_galerije_uredjaja");
         if (File.Exists(fileName))
         {
+            Destroy(finalalnaSlikaMat.mainTexture);
             finalalnaSlikaMat.mainTexture = null;
             Slika = File.ReadAllBytes(fileName);
             tempTexture2d = new Texture2D(2, 2, TextureFormat.ARGB32, false);

@@ -12,6 +12,11 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
+		bool unisten;
+
+		// Destroyed at the end of the frame in Unity; here at once. A destroyed object tests false.
+		public static void Destroy (Object obj) { if (obj != null) obj.unisten = true; }
+		public static implicit operator bool (Object obj) => obj != null && !obj.unisten;
 
 		public static void DestroyImmediate (Object obj)
 		{

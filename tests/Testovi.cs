@@ -71,7 +71,10 @@ public class Testovi
 		Assert.Null (scena.kamera_sa_efektom.GetComponent<CameraFilterPack_Vision_Tunnel> ());
 
 		scena.Izvrsi ("key Escape");
+		var stara = scena.materijal.mainTexture;
 		scena.Izvrsi ("gallery " + Slika (2, 4));
+		Assert.False (stara);
+		Assert.True (scena.materijal.mainTexture);
 		Blizu (scena.slika.localScale, 7.2f, 14.4f, 1);
 		scena.Izvrsi ("drag 360 480 560 1180");
 		Blizu (scena.slika.localPosition, 0, 3.6f, 1);

@@ -90,7 +90,7 @@ public class kontrolaCropEkran : MonoBehaviour
 			(Podesavanja.myAspectRatio == Podesavanja.AspecRatio._8_15) ||
 			(Podesavanja.myAspectRatio == Podesavanja.AspecRatio._9_15) ||
 			(Podesavanja.myAspectRatio == Podesavanja.AspecRatio._10_16)) {
-			odnos_y = (float) (Screen.height - Screen.width) / (float) (Screen.height);
+			odnos_y = (float) (Screen.height - Screen.width) / Screen.height;
 			KameraSaEfektima.rect = new Rect(0.0f, odnos_y - 0.07f, 1.0f, 1.0f - odnos_y);
 		} else if ((Podesavanja.myAspectRatio == Podesavanja.AspecRatio._10_15)) {
 			odnos_y = 3 / 8f;

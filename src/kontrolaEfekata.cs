@@ -56,8 +56,7 @@ public class kontrolaEfekata : MonoBehaviour
     }
 
 	public void ShuffleEffect () {
-		int temp_bn = Random.Range (1, Podesavanja.ukupan_broj_efekata+1);
-		Slajder_i_kliker.GetComponent<SlajderZaEfekte> ().Kliknuto_dugme(temp_bn);
+		Slajder_i_kliker.GetComponent<SlajderZaEfekte> ().Kliknuto_dugme(Random.Range (1, Podesavanja.ukupan_broj_efekata+1));
 	}
 	public void OdaberiEfekatPoIndeksu (int indeks) {
 		indeks--;

@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, through the scene and the frames of the start (720x1280: 100 pixels a unit;
+// One test a job of the two screens, through the scene and the frames of the start (720x1280: 100 pixels a unit;
 // the picture's window is around 360 830, crop 560 190, back 160 190, next 610 340, previous 110 340).
 using System.Collections.Generic;
 using System.IO;
